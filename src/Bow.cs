@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Bow : MonoBehaviour {
+
+	public int arrowCount = 0;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CreateOnDestroy : MonoBehaviour {
+
+	public bool killed = false;
+}
