@@ -171,6 +171,7 @@ public class GameMgr : MonoBehaviour {
 	{
 		bowscript.arrowCount += 5;
 		bownum.text = bowscript.arrowCount.ToString();
+		StartCoroutine(PrepareApple());
 	}
 	
 	IEnumerator PrepareApple()

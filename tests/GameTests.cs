@@ -4,6 +4,7 @@ using Xunit;
 // One class: the tests share the engine's one scene.
 public class GameTests {
 
+	const string down = "apple (23.71447, 0, -19.48667) killed", up = "apple (23.71447, 4.74, -19.48667),";
 	const string noad = "banner hidden, interstitials 0", ad = "(banner shown, interstitials 0|banner hidden, interstitials 1)";
 	GameMgr game;
 	
@@ -93,15 +94,16 @@ public class GameTests {
 	}
 	
 	[Fact]
-	public void appleHitGivesFiveArrows()
+	public void appleHitGivesFiveArrowsAndComesBack()
 	{
 		Assert.Contains("arrows 14, ", run("apple"));
+		Assert.Contains(down, run("wait 2.4"));
+		Assert.Contains(up, run("wait 0.2"));
 	}
 	
 	[Fact]
 	public void manHitPutsAppleBackWhileALifeRemains()
 	{
-		string down = "apple (23.71447, 0, -19.48667) killed", up = "apple (23.71447, 4.74, -19.48667),";
 		run("man");
 		Assert.Contains(down, run("wait 5.9"));
 		Assert.Contains(up, run("wait 0.2"));
