@@ -48,7 +48,7 @@ public class Transform : Component {
 public class MonoBehaviour : Component {
 
 	public bool enabled = true;
-	bool awoken, started;
+	static HashSet<MonoBehaviour> awoken = new(), started = new();
 	
 	void call(string method)
 	{
@@ -57,16 +57,14 @@ public class MonoBehaviour : Component {
 	
 	internal void tick()
 	{
-		if(!awoken)
+		if(awoken.Add(this))
 		{
-			awoken = true;
 			call("Awake");
 		}
 		if(enabled)
 		{
-			if(!started)
+			if(started.Add(this))
 			{
-				started = true;
 				call("Start");
 			}
 			call("Update");
