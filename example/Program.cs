@@ -25,7 +25,7 @@ public class Program {
 		}
 		game.targetMan.AddComponent<Moveing>();
 		game.apple.AddComponent<CreateOnDestroy>();
-		game.apple.transform.position = new Vector3(23.71447f, 4.74f, -19.48667f);
+		game.apple.transform.position = new Vector3(23, 5, -19);
 		game.bowobject.AddComponent<Bow>();
 		game.comboText.AddComponent<TextMesh>();
 		game.comboText.AddComponent<ComboObject>();
@@ -61,7 +61,7 @@ public class Program {
 			case "apple":
 			case "man":
 				bow.arrowCount--;
-				game.apple.transform.position = new Vector3(23.71447f, 0, -19.48667f);
+				game.apple.transform.position = new Vector3(23, 0, -19);
 				game.apple.transform.rotation = new Quaternion { x = 1 };
 				game.apple.GetComponent<CreateOnDestroy>().killed = true;
 				if(words[0] == "apple")

@@ -162,7 +162,7 @@ public class GameMgr : MonoBehaviour {
 	
 	void reloadApple()
 	{	
-		apple.transform.position = new Vector3(23.71447f, 4.74f, -19.48667f);
+		apple.transform.position = appleoldpos;
 		apple.transform.rotation = appleoldrotation;
 		applescript.killed = false;
 	}

@@ -4,7 +4,7 @@ using Xunit;
 // One class: the tests share the engine's one scene.
 public class GameTests {
 
-	const string down = "apple (23.71447, 0, -19.48667) killed", up = "apple (23.71447, 4.74, -19.48667),";
+	const string down = "apple (23, 0, -19) killed", up = "apple (23, 5, -19),";
 	const string noad = "banner hidden, interstitials 0", ad = "(banner shown, interstitials 0|banner hidden, interstitials 1)";
 	GameMgr game;
 	
