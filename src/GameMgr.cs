@@ -307,7 +307,7 @@ public class GameMgr : MonoBehaviour {
 		{	
 			GameObject oText = (GameObject) Instantiate(comboText, hitpoint, player.transform.rotation);
 			ComboObject comboscript = oText.GetComponent<ComboObject>();
-             	   		comboscript.setText(scoreofshot);
+			comboscript.setText(scoreofshot);
 			oText.rigidbody.AddForce(new Vector3(0,400,0));
 			score += scoreofshot;
 			scorelabel.text = score.ToString();
